@@ -155,10 +155,13 @@ namespace resource_handler
 				if(!fieldName.Equals(string.Empty))
 				{
 					BinaryFormatter binaryFormatter = new BinaryFormatter();
-					// The bitmap is copied from the stream image before the stream is closed
-					// below.
-					Bitmap bitMap = new Bitmap(Image.FromStream(memoryStream));
-					objImageOrImageList = bitMap;
+					// The bitmap is copied from the stream image, which is then disposed, before
+					// the stream is closed below.
+					using (Image streamImage = Image.FromStream(memoryStream))
+					{
+						Bitmap bitMap = new Bitmap(streamImage);
+						objImageOrImageList = bitMap;
+					}
 				}
 				else
 				{				
