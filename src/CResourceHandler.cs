@@ -81,7 +81,7 @@ namespace resource_handler
 				if (!File.Exists(resourceFileName))
 				{
 					custom_exception.CCustomException iHE = new
-                        custom_exception.CCustomException(2627,RESOURCE_HANDLER,this.GetType().ToString() + COMMA_SPACE + "CResourceHandler",System.Environment.StackTrace.ToString());
+                        custom_exception.CCustomException(2627,RESOURCE_HANDLER,this.GetType().ToString() + COMMA_SPACE + "CResourceHandler",System.Environment.StackTrace);
 					throw iHE;
 				}
 
@@ -145,8 +145,7 @@ namespace resource_handler
 					fieldValue=dataView[index][RESOURCE_VALUE].ToString();
 				}
 
-				byte[] binaryData = new byte[fieldValue.Length];
-				binaryData = Convert.FromBase64String(fieldValue); 
+				byte[] binaryData = Convert.FromBase64String(fieldValue); 
 					
 				MemoryStream memoryStream = new MemoryStream(binaryData);
 					
@@ -154,24 +153,20 @@ namespace resource_handler
 				// image list.
 				if(!fieldName.Equals(string.Empty))
 				{
-					BinaryFormatter binaryFormatter = new BinaryFormatter();
 					// The bitmap is copied from the stream image, which is then disposed, before
 					// the stream is closed below.
 					using (Image streamImage = Image.FromStream(memoryStream))
 					{
-						Bitmap bitMap = new Bitmap(streamImage);
-						objImageOrImageList = bitMap;
+						objImageOrImageList = new Bitmap(streamImage);
 					}
 				}
 				else
 				{				
-					ImageListStreamer imageListStreamer = null;
 					BinaryFormatter binaryFormatter = new BinaryFormatter();
 					// The binder rejects every type except ImageListStreamer, so any other payload
 					// fails with code 2626.
 					binaryFormatter.Binder = new ImageListStreamerBinder();
-					imageListStreamer = (ImageListStreamer)binaryFormatter.Deserialize(memoryStream);				
-					objImageOrImageList=imageListStreamer;
+					objImageOrImageList = (ImageListStreamer)binaryFormatter.Deserialize(memoryStream);
 				}
 
 				memoryStream.Close();	
@@ -199,7 +194,6 @@ namespace resource_handler
 			// a null cell all give an empty string.
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
@@ -223,7 +217,6 @@ namespace resource_handler
 			string strObject = string.Empty;
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
@@ -247,7 +240,6 @@ namespace resource_handler
 			string strObject = string.Empty;
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
@@ -271,7 +263,6 @@ namespace resource_handler
 			string strObject = string.Empty;
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
@@ -295,7 +286,6 @@ namespace resource_handler
 			string strObject = string.Empty;
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
@@ -319,7 +309,6 @@ namespace resource_handler
 			string strObject = string.Empty;
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
@@ -343,7 +332,6 @@ namespace resource_handler
 			string strObject = string.Empty;
 			try
 			{
-				string fieldValue = string.Empty;
 				int index = dataView.Find(fieldId);
 				if (index != -1) 
 				{
