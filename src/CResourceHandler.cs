@@ -80,9 +80,9 @@ namespace resource_handler
 				// load code 2625.
 				if (!File.Exists(resourceFileName))
 				{
-					custom_exception.CCustomException iHE = new
+					custom_exception.CCustomException customException = new
                         custom_exception.CCustomException(2627,RESOURCE_HANDLER,this.GetType().ToString() + COMMA_SPACE + "CResourceHandler",System.Environment.StackTrace);
-					throw iHE;
+					throw customException;
 				}
 
                 //Decrypt the Resource file and loads
@@ -99,11 +99,11 @@ namespace resource_handler
 				// work, and with duplicate names it is not specified which row Find returns.
 				dataView = new DataView(dataSet.Tables[DATA], "", NAME, DataViewRowState.CurrentRows | DataViewRowState.ModifiedCurrent | DataViewRowState.Added);
 			}
-			catch(custom_exception.CCustomException iHE)
+			catch(custom_exception.CCustomException customException)
 			{
 				// Rethrown as is, so the 2627 code is not prefixed with 2625 by the general
 				// handler below.
-				throw iHE;
+				throw customException;
 			}
 			catch(Exception e)
 			{
@@ -131,7 +131,7 @@ namespace resource_handler
 			object objImageOrImageList = null;
 			try
 			{
-				string fieldName = string.Empty;
+				string fieldType = string.Empty;
 				string fieldValue = string.Empty;
 
 				// When the id is not found, both strings stay empty. The base64 value then decodes
@@ -141,7 +141,7 @@ namespace resource_handler
 
 				if (index != -1) 
 				{
-					fieldName = dataView[index][RESOURCE_TYPE].ToString();
+					fieldType = dataView[index][RESOURCE_TYPE].ToString();
 					fieldValue=dataView[index][RESOURCE_VALUE].ToString();
 				}
 
@@ -151,7 +151,7 @@ namespace resource_handler
 					
 				// A non-empty type column means a single image. An empty one means a serialized
 				// image list.
-				if(!fieldName.Equals(string.Empty))
+				if(!fieldType.Equals(string.Empty))
 				{
 					// The bitmap is copied from the stream image, which is then disposed, before
 					// the stream is closed below.
