@@ -231,7 +231,7 @@ namespace resource_handler
 		}
 
 		/// <summary>
-		/// The control hwight value.
+		/// The control height value.
 		/// </summary>
 		/// <param name="fieldId">fieldId</param>
 		/// <returns></returns>
